@@ -27,6 +27,11 @@ namespace CodeText
         /// box is the value that counts.
         /// </summary>
         private string completeEncodedKey;
+
+        /// <summary>
+        /// Set by btnKeySalvarTXT_Click: true only when its last run wrote key.txt.
+        /// </summary>
+        private bool keySaved;
         
 
         public MainWindow()
@@ -149,6 +154,7 @@ namespace CodeText
 
         private void btnKeySalvarTXT_Click(object sender, RoutedEventArgs e)
         {
+            keySaved = false;
             try
             {
                 // lblURLChave.Content starts as an empty string and nothing here assigns it, so
@@ -173,6 +179,7 @@ namespace CodeText
                             {
                                 sw.Write(txtChave.Text);
                             }
+                            keySaved = true;
                         }                       
                     }
                     else
@@ -181,6 +188,7 @@ namespace CodeText
                         {
                             sw.Write(txtChave.Text);
                         }
+                        keySaved = true;
                     }
   
                 }
@@ -204,9 +212,10 @@ namespace CodeText
                     // Called directly with null arguments; the handler ignores sender and e, so
                     // this only reuses its folder dialog and write logic.
                     btnKeySalvarTXT_Click(null, null);
-                    // Shown even when that dialog was cancelled or the overwrite was declined,
-                    // because btnKeySalvarTXT_Click does not report whether it wrote.
-                    MessageBox.Show("Chave salva com sucesso. Agora selecione o caminho para salvar o texto criptografado.", "Sucesso");
+                    // Shown only when key.txt was written, not when that dialog was cancelled, the
+                    // overwrite was declined or the write failed.
+                    if (keySaved)
+                        MessageBox.Show("Chave salva com sucesso. Agora selecione o caminho para salvar o texto criptografado.", "Sucesso");
                 }
             }
             // Runs whether or not the key was saved, so answering No still leads on to saving the
